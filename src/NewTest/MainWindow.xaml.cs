@@ -11,8 +11,8 @@ namespace NewTest
     public partial class MainWindow : Window
     {
         private Point mLastPos;
-        private bool lflag = false;
-        private bool rflag = false;
+        private bool isLeftButtonDown = false;
+        private bool isRightButtonDown = false;
 
         public MainWindow()
         {
@@ -38,25 +38,25 @@ namespace NewTest
 
         private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            lflag = true;
+            isLeftButtonDown = true;
             mLastPos = GetCenteredMousePosition();
         }
 
         private void Grid_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            lflag = false;
+            isLeftButtonDown = false;
         }
 
         private void Grid_MouseMove(object sender, MouseEventArgs e)
         {
-            if (lflag)
+            if (isLeftButtonDown)
             {
                 Point actualPos = GetCenteredMousePosition();
                 double dx = actualPos.X - mLastPos.X;
                 camera.Position = new Point3D(camera.Position.X + dx, camera.Position.Y, camera.Position.Z);
                 mLastPos = actualPos;
             }
-            else if (rflag)
+            else if (isRightButtonDown)
             {
                 Point actualPos = GetCenteredMousePosition();
                 double dx = actualPos.X - mLastPos.X;
@@ -96,13 +96,13 @@ namespace NewTest
 
         private void Grid_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            rflag = true;
+            isRightButtonDown = true;
             mLastPos = GetCenteredMousePosition();
         }
 
         private void Grid_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            rflag = false;
+            isRightButtonDown = false;
         }
     }
 }
